@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace Garranix.Tools
 {
 	class ModuleInitializer
 	{
+		[ModuleInitializer]
 		public static void Run()
 		{
 			AppDomain.CurrentDomain.AssemblyResolve += CurrentDomainAssemblyResolve;

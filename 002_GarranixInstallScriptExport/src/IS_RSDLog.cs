@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Garranix.Classes;
@@ -14,6 +15,7 @@ namespace Garranix.InstallScript.Export
         /// Only takes effect once something calls Run; it must be registered before any type from
         /// an embedded library is first touched, or the load fails before the handler exists.
         /// </summary>
+        [ModuleInitializer]
         public static void Run()
         {
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomainAssemblyResolve;

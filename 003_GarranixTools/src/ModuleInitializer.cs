@@ -10,6 +10,7 @@ namespace Garranix.Tools
     internal class ModuleInitializer
     {
         #region Public Methods
+        [ModuleInitializer]
         public static void Run()
         {
             // The handler must be attached before any type from an embedded assembly is first
