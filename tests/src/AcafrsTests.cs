@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using Garranix.Classes;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Garranix.Tests
+{
+    public class AcafrsTests
+    {
+        private const string Acafrs = "001_GarranixTools/bin/Debug/net48/ACAFRS.exe";
+
+        [Fact]
+        public void HelpShowsTheUsage()
+        {
+            ToolRunner.Run(Acafrs, ToolRunner.NewTempDir(), out string sOutput, "/?");
+            Assert.Contains("ACAFRS [options]", sOutput);
+        }
+
+        [Fact]
+        public void KeyIsCreatedInTheLocalMachine32BitView()
+        {
+            string sTempDir = ToolRunner.NewTempDir();
+            string sKey = @"SOFTWARE\GarranixTest" + Path.GetFileNameWithoutExtension(sTempDir);
+            ToolRunner.Run(Acafrs, sTempDir, out _, $"\"/K:{sKey}\"");
+            using (var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            {
+                using (var key = baseKey.OpenSubKey(sKey))
+                {
+                    Assert.NotNull(key);
+                }
+                baseKey.DeleteSubKeyTree(sKey);
+            }
+            Assert.Contains($"/K:{sKey}", File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log")));
+        }
+
+        [Fact]
+        public void FolderIsCreatedWithTheRightGiven()
+        {
+            string sTempDir = ToolRunner.NewTempDir();
+            string sDirectory = Path.Combine(sTempDir, "data");
+            ToolRunner.Run(Acafrs, sTempDir, out _, $"-Dir={sDirectory} /r:modify");
+            Assert.True(Directory.Exists(sDirectory));
+            string sLog = File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log"));
+            Assert.Contains($"-Dir={sDirectory} /r:modify", sLog);
+            Assert.Contains($"Setting Modify for BUILTIN\\Users on folder {sDirectory}", sLog);
+        }
+
+        [Fact]
+        public void WrongRightIsLoggedAndChangesNothing()
+        {
+            string sTempDir = ToolRunner.NewTempDir();
+            string sDirectory = Path.Combine(sTempDir, "data");
+            ToolRunner.Run(Acafrs, sTempDir, out _, $"/D:{sDirectory} /R:NoSuchRight");
+            Assert.False(Directory.Exists(sDirectory));
+            string sLog = File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log"));
+            Assert.Contains("Error: ", sLog);
+            Assert.Contains("NoSuchRight", sLog);
+            Assert.Contains("Use ACAFRS -h for help.", sLog);
+            Assert.Contains($"\t/D:{sDirectory}" + Environment.NewLine, sLog);
+            Assert.Contains("\t/R:NoSuchRight" + Environment.NewLine, sLog);
+        }
+
+        [Fact]
+        public void CmdParamsReadsOptionsAndValues()
+        {
+            var options = new CmdParams(new[] { "/D:/tmp/data", @"-File=C:\Data\a.txt", "-h", "loose" });
+            Assert.Equal("/tmp/data", options["D"]);
+            Assert.Equal(@"C:\Data\a.txt", options["file"]);
+            Assert.Equal("", options["H"]);
+            Assert.Null(options["K"]);
+            Assert.Null(options["loose"]);
+        }
+    }
+}
