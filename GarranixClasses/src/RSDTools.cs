@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
@@ -7,7 +8,7 @@ using Microsoft.Win32;
 namespace Garranix.Classes
 {
     /// <summary>
-    /// Setup steps of the tools: rights for BUILTIN\Users.
+    /// Setup steps of the tools: rights for BUILTIN\Users, and the firewall.
     /// </summary>
     public class RSDTools
     {
@@ -77,12 +78,48 @@ namespace Garranix.Classes
             SetRegistrySecurity(@"SOFTWARE\Garranix", null, true);
             SetDirectorySecurity(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Garranix"), null, true);
         }
+
+        /// <summary>
+        /// Adds an inbound allow rule for each program in the tool's own folder, for the domain and private profiles only.
+        /// </summary>
+        public void ConfigureComputer()
+        {
+            foreach (var sProgram in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.exe"))
+            {
+                RunNetsh($"advfirewall firewall add rule name=\"{Path.GetFileNameWithoutExtension(sProgram)}\" dir=in action=allow program=\"{sProgram}\" enable=yes profile=domain,private");
+            }
+        }
+
+        /// <summary>
+        /// Whether the current firewall profile is the public one.
+        /// </summary>
+        public bool UsingPublicFirewallProfile()
+        {
+            return RunNetsh("advfirewall show currentprofile").Contains("Public Profile");
+        }
         #endregion
 
         #region Private Methods
         private static T ParseRight<T>(string sRight) where T : struct
         {
             return (T)Enum.Parse(typeof(T), sRight ?? "FullControl", true);
+        }
+
+        private static string RunNetsh(string sArguments)
+        {
+            TheLog.WriteLine($"netsh {sArguments}");
+            var startInfo = new ProcessStartInfo("netsh", sArguments) { UseShellExecute = false, RedirectStandardOutput = true, CreateNoWindow = true };
+            using (var process = Process.Start(startInfo))
+            {
+                string sOutput = process.StandardOutput.ReadToEnd().Trim();
+                process.WaitForExit();
+                TheLog.WriteLine(sOutput);
+                if (process.ExitCode != 0)
+                {
+                    throw new InvalidOperationException($"netsh failed with exit code {process.ExitCode}: {sOutput}");
+                }
+                return sOutput;
+            }
         }
         #endregion
 
