@@ -47,6 +47,15 @@ namespace Garranix.Tests
         }
 
         [Fact]
+        public void FileOptionReachesTheFileStep()
+        {
+            string sFile = Path.Combine(ToolRunner.NewTempDir(), "a.txt");
+            File.WriteAllText(sFile, "");
+            ToolRunner.Run(Acafrs, Path.GetDirectoryName(sFile), out string sOutput, $"/F:{sFile} /R:Read");
+            Assert.Contains($"Setting Read for BUILTIN\\Users on file {sFile}", sOutput);
+        }
+
+        [Fact]
         public void WrongRightIsLoggedAndChangesNothing()
         {
             string sTempDir = ToolRunner.NewTempDir();
