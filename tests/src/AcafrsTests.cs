@@ -10,6 +10,13 @@ namespace Garranix.Tests
     {
         private const string Acafrs = "001_GarranixTools/bin/Debug/net48/ACAFRS.exe";
 
+        /// <returns>The log of the run</returns>
+        private static string RunAcafrs(string sTempDir, string sArguments)
+        {
+            ToolRunner.Run(Acafrs, sTempDir, out _, sArguments);
+            return File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log"));
+        }
+
         [Fact]
         public void HelpShowsTheUsage()
         {
@@ -22,7 +29,7 @@ namespace Garranix.Tests
         {
             string sTempDir = ToolRunner.NewTempDir();
             string sKey = @"SOFTWARE\GarranixTest" + Path.GetFileNameWithoutExtension(sTempDir);
-            ToolRunner.Run(Acafrs, sTempDir, out _, $"\"/K:{sKey}\"");
+            string sLog = RunAcafrs(sTempDir, $"\"/K:{sKey}\"");
             using (var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
             {
                 using (var key = baseKey.OpenSubKey(sKey))
@@ -31,7 +38,7 @@ namespace Garranix.Tests
                 }
                 baseKey.DeleteSubKeyTree(sKey);
             }
-            Assert.Contains($"/K:{sKey}", File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log")));
+            Assert.Contains($"/K:{sKey}", sLog);
         }
 
         [Fact]
@@ -39,9 +46,8 @@ namespace Garranix.Tests
         {
             string sTempDir = ToolRunner.NewTempDir();
             string sDirectory = Path.Combine(sTempDir, "data");
-            ToolRunner.Run(Acafrs, sTempDir, out _, $"-Dir={sDirectory} /r:modify");
+            string sLog = RunAcafrs(sTempDir, $"-Dir={sDirectory} /r:modify");
             Assert.True(Directory.Exists(sDirectory));
-            string sLog = File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log"));
             Assert.Contains($"-Dir={sDirectory} /r:modify", sLog);
             Assert.Contains($"Setting Modify for BUILTIN\\Users on folder {sDirectory}", sLog);
         }
@@ -60,9 +66,8 @@ namespace Garranix.Tests
         {
             string sTempDir = ToolRunner.NewTempDir();
             string sDirectory = Path.Combine(sTempDir, "data");
-            ToolRunner.Run(Acafrs, sTempDir, out _, $"/D:{sDirectory} /R:NoSuchRight");
+            string sLog = RunAcafrs(sTempDir, $"/D:{sDirectory} /R:NoSuchRight");
             Assert.False(Directory.Exists(sDirectory));
-            string sLog = File.ReadAllText(Path.Combine(sTempDir, "ACAFRS.log"));
             Assert.Contains("Error: ", sLog);
             Assert.Contains("NoSuchRight", sLog);
             Assert.Contains("Use ACAFRS -h for help.", sLog);
