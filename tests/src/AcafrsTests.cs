@@ -8,7 +8,7 @@ namespace Garranix.Tests
 {
     public class AcafrsTests
     {
-        private const string Acafrs = "001_GarranixTools/bin/Debug/net48/ACAFRS.exe";
+        private const string Acafrs = "ACAFRS/bin/Debug/net48/ACAFRS.exe";
 
         /// <returns>The log of the run</returns>
         private static string RunAcafrs(string sTempDir, string sArguments)

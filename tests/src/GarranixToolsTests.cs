@@ -8,7 +8,7 @@ namespace Garranix.Tests
 {
     public class GarranixToolsTests
     {
-        private const string GarranixTools = "003_GarranixTools/bin/Debug/net48/GarranixTools.exe";
+        private const string GarranixTools = "GarranixTools/bin/Debug/net48/GarranixTools.exe";
         private static readonly string StubsPath = Path.Combine(ToolRunner.Root, "stubs") + ":/usr/bin:/bin";
 
         [Fact]
