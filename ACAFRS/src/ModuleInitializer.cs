@@ -36,8 +36,7 @@ namespace Garranix.Tools
 
 				Byte[] buffer = new Byte[resStream.Length];
 				resStream.Read(buffer, 0, buffer.Length);
-				Assembly assembly = Assembly.Load(buffer);
-				return assembly;
+				return Assembly.Load(buffer);
 			}
 		}
 	}

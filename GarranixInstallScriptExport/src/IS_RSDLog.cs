@@ -50,8 +50,7 @@ namespace Garranix.InstallScript.Export
                 byte[] block = new byte[stream.Length];
                 stream.Read(block, 0, block.Length);
 
-                Assembly assemblyLoaded = Assembly.Load(block);
-                return assemblyLoaded;
+                return Assembly.Load(block);
             }
         }
     }

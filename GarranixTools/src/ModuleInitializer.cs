@@ -42,8 +42,7 @@ namespace Garranix.Tools
                 var assemblyData = new byte[stream.Length];
                 // A single Read call is assumed to fill the whole buffer.
                 stream.Read(assemblyData, 0, assemblyData.Length);
-                var assembly = Assembly.Load(assemblyData);
-                return assembly;
+                return Assembly.Load(assemblyData);
             }
         }
         #endregion
