@@ -35,27 +35,27 @@ namespace Garranix.Tools
 				// rethrown, so the process still exits normally.
 				try
 				{
-					var RSDTools2 = new RSDTools();
+					var theRSDTools = new RSDTools();
 
 					// Default registry key and default files/folders
 					if (Key == null && Dir == null && File == null)
 					{
 						TheLog.WriteLine("Setting default registry key and default files/folders...");
-						RSDTools2.SetFolderSecurity();
+						theRSDTools.SetFolderSecurity();
 					}
 					// Key, folder and file are independent, so several can be processed in one
 					// run, in this order.
 					if (Key != null)
 					{
-						RSDTools2.SetRegistrySecurity(Key, Right, InheritanceFlag);
+						theRSDTools.SetRegistrySecurity(Key, Right, InheritanceFlag);
 					}
 					if (Dir != null)
 					{
-						RSDTools2.SetDirectorySecurity(Dir, Right, InheritanceFlag);
+						theRSDTools.SetDirectorySecurity(Dir, Right, InheritanceFlag);
 					}
 					if (File != null)
 					{
-						RSDTools2.SetFileSecurity(File, Right, InheritanceFlag);
+						theRSDTools.SetFileSecurity(File, Right, InheritanceFlag);
 					}
 					TheLog.WriteLine("============================== ACAFRS finished. ==============================");
 				}

@@ -22,10 +22,10 @@ namespace Garranix.Tools
         #region Private Methods
         private static Assembly CurrentDomainAssemblyResolve(object sender, ResolveEventArgs args)
         {
-            var moduleName = typeof(ModuleInitializer).Namespace;
+            var thisNamespace = typeof(ModuleInitializer).Namespace;
             // The resource name is built from the namespace plus the simple assembly name, so
             // version and culture in the requested name are ignored.
-            var resourceName = moduleName + ".Resources." + new AssemblyName(args.Name).Name + ".dll";
+            var resourceName = thisNamespace + ".Resources." + new AssemblyName(args.Name).Name + ".dll";
             return LoadAssemblyFromResource(resourceName);
         }
 
